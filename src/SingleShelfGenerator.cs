@@ -109,7 +109,7 @@ public class SingleShelfGenerator : MonoBehaviour {
         }
         var v3 = Instantiate(verticalShelfPrefab, transform);
         v3.localPosition = new Vector3(shelfLength * 0.5f,  meshBounds2.size.y, 0) + startPos;
-        v3.localScale = new Vector3(1, (height - meshBounds2.size.y * 2) / meshBounds.size.y, (shelfLength - meshBounds.size.x * 2) / meshBounds.size.y);
+        v3.localScale = new Vector3(1, (height - meshBounds2.size.y * 2) / meshBounds.size.y, (shelfLength - meshBounds.size.x * 2) / meshBounds.size.z);
 
         v3.rotation *= Quaternion.Euler(0,90,0);
 
