@@ -87,14 +87,14 @@ public class CityTests : SceneTest
 			Assert.Equal(2, board.childCount);
 			var rows = new[] { board.GetChild(0), board.GetChild(1) };
 			Assert.Equal(-1f, Vector3.Dot(rows[0].forward, rows[1].forward), 4);
-			Assert.All(rows, r => Assert.Equal(new Vector3(5.6f, 2, 1).ToString(), r.GetComponent<BookShelf>().shelfSize.ToString()));
+			Assert.All(rows, r => Near(new Vector3(5.6f, 2, 1), r.GetComponent<BookShelf>().shelfSize));
 		}
 		Assert.Equal(5.8f, t.GetChild(5).localPosition.y, 4);
 		Assert.Equal(0, t.GetChild(5).childCount);
 		// The back panel spans the length between the side panels.
 		Assert.Equal(5.6f, t.GetChild(6).localScale.z, 4);
-		Assert.Equal(new Vector3(6, 6, 2).ToString(), block.boxCollider.size.ToString());
-		Assert.Equal(new Vector3(0, 3, 0).ToString(), block.boxCollider.center.ToString());
+		Near(new Vector3(6, 6, 2), block.boxCollider.size);
+		Near(new Vector3(0, 3, 0), block.boxCollider.center);
 	}
 
 	static BookShelf Shelf(float length)
@@ -152,7 +152,7 @@ public class CityTests : SceneTest
 		book.ApplyPropertyBlock();
 
 		Assert.InRange(book.randSize.y, 1, 2);
-		Assert.Equal(Vector3.Scale(book.randSize, new Vector3(5, 1, 1.25f)).ToString(), book.transform.localScale.ToString());
+		Near(Vector3.Scale(book.randSize, new Vector3(5, 1, 1.25f)), book.transform.localScale);
 		InHSV(book.insideColor, 0, 52 / 255f, 0, 0.3f, 0.3f, 0.8f);
 		Assert.InRange(book.noiseOffset, 0, 1000);
 		var block = new MaterialPropertyBlock();

@@ -21,6 +21,11 @@ public abstract class SceneTest
 		}
 	}
 
+	protected static void Near(Vector3 expected, Vector3 actual, float tolerance = 1e-3f)
+	{
+		Assert.True((expected - actual).magnitude <= tolerance, $"expected {expected}, got {actual}");
+	}
+
 	static float Hue(Color c)
 	{
 		float max = Mathf.Max(c.r, Mathf.Max(c.g, c.b)), min = Mathf.Min(c.r, Mathf.Min(c.g, c.b)), d = max - min;
