@@ -8,11 +8,8 @@ namespace UnityEngine
 	{
 		public float x, y;
 
-		public Vector2(float x, float y) { this.x = x; this.y = y; }
-
-		public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
-		public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
-		public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
+		public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2 { x = a.x - b.x, y = a.y - b.y };
+		public static implicit operator Vector2(Vector3 v) => new Vector2 { x = v.x, y = v.y };
 	}
 
 	public struct Vector3
@@ -44,7 +41,7 @@ namespace UnityEngine
 		public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.n / d);
 
 		public static float Dot(Vector3 a, Vector3 b) => N.Vector3.Dot(a.n, b.n);
-		public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(N.Vector3.Cross(a.n, b.n));
+		internal static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(N.Vector3.Cross(a.n, b.n));
 		public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.n * b.n);
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => new Vector3(N.Vector3.Lerp(a.n, b.n, Mathf.Clamp01(t)));
 
@@ -59,7 +56,7 @@ namespace UnityEngine
 		internal Quaternion(N.Quaternion q) : this(q.X, q.Y, q.Z, q.W) { }
 		internal N.Quaternion n => new N.Quaternion(x, y, z, w);
 
-		public static Quaternion identity => new Quaternion(0, 0, 0, 1);
+		internal static Quaternion identity => new Quaternion(0, 0, 0, 1);
 
 		/// <summary>
 		/// Turns z degrees about z, then x about x, then y about y.
@@ -103,7 +100,7 @@ namespace UnityEngine
 
 		public static Quaternion Lerp(Quaternion a, Quaternion b, float t) => new Quaternion(N.Quaternion.Lerp(a.n, b.n, Mathf.Clamp01(t)));
 		public static Quaternion Slerp(Quaternion a, Quaternion b, float t) => new Quaternion(N.Quaternion.Slerp(a.n, b.n, Mathf.Clamp01(t)));
-		public static Quaternion Inverse(Quaternion q) => new Quaternion(N.Quaternion.Inverse(q.n));
+		internal static Quaternion Inverse(Quaternion q) => new Quaternion(N.Quaternion.Inverse(q.n));
 	}
 
 	public struct Color
@@ -123,7 +120,7 @@ namespace UnityEngine
 		/// <summary>
 		/// Hue, saturation and value, each in 0..1, as an opaque colour.
 		/// </summary>
-		public static Color HSVToRGB(float h, float s, float v)
+		internal static Color HSVToRGB(float h, float s, float v)
 		{
 			float Channel(float n)
 			{
@@ -159,10 +156,10 @@ namespace UnityEngine
 		public static float Sin(float f) => System.MathF.Sin(f);
 		public static float Floor(float f) => System.MathF.Floor(f);
 		public static int FloorToInt(float f) => (int)System.MathF.Floor(f);
-		public static float Min(float a, float b) => System.MathF.Min(a, b);
+		internal static float Min(float a, float b) => System.MathF.Min(a, b);
 		public static float Max(float a, float b) => System.MathF.Max(a, b);
 		public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
-		public static float Clamp01(float value) => Clamp(value, 0, 1);
+		internal static float Clamp01(float value) => Clamp(value, 0, 1);
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 		public static float InverseLerp(float a, float b, float value) => a != b ? Clamp01((value - a) / (b - a)) : 0f;
 	}

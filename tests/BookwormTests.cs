@@ -104,7 +104,7 @@ public class BookwormTests : SceneTest
 		return grasper;
 	}
 
-	static Bookworm Worm(Vector3 position) => Object.Instantiate(Level.Worm(), position, Quaternion.identity, null).GetComponent<Bookworm>();
+	static Bookworm Worm(Vector3 position) => Object.Instantiate(Level.Worm(), position, Quaternion.Euler(0, 0, 0), null).GetComponent<Bookworm>();
 
 	[Fact]
 	public void FreeBookwormEasesLevelAndAHeldOneSwings()

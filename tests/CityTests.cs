@@ -114,7 +114,7 @@ public class CityTests : SceneTest
 		Assert.NotEmpty(books);
 		// Every book is stretched by the one rate that takes the last advance to the shelf's end.
 		float rate = books[0].transform.localScale.x * 0.2f / books[0].randSize.x;
-		Assert.InRange(rate, 1f, 5f / (5f - shelf.maxBookSize.x));
+		Assert.InRange(rate, 1.00001f, 5f / (5f - shelf.maxBookSize.x));
 		for (int i = 0; i < books.Length; i++)
 		{
 			var b = books[i];

@@ -28,7 +28,7 @@ public abstract class SceneTest
 
 	static float Hue(Color c)
 	{
-		float max = Mathf.Max(c.r, Mathf.Max(c.g, c.b)), min = Mathf.Min(c.r, Mathf.Min(c.g, c.b)), d = max - min;
+		float max = Mathf.Max(c.r, Mathf.Max(c.g, c.b)), min = System.MathF.Min(c.r, System.MathF.Min(c.g, c.b)), d = max - min;
 		float h = d == 0 ? 0 : max == c.r ? (c.g - c.b) / d : max == c.g ? 2 + (c.b - c.r) / d : 4 + (c.r - c.g) / d;
 		return (h / 6 + 1) % 1;
 	}
@@ -38,7 +38,7 @@ public abstract class SceneTest
 	/// </summary>
 	protected static void InHSV(Color c, float h0, float h1, float s0, float s1, float v0, float v1)
 	{
-		float max = Mathf.Max(c.r, Mathf.Max(c.g, c.b)), min = Mathf.Min(c.r, Mathf.Min(c.g, c.b));
+		float max = Mathf.Max(c.r, Mathf.Max(c.g, c.b)), min = System.MathF.Min(c.r, System.MathF.Min(c.g, c.b));
 		Assert.InRange(max, v0 - 1e-4f, v1 + 1e-4f);
 		Assert.InRange(max == 0 ? 0 : (max - min) / max, s0 - 1e-4f, s1 + 1e-4f);
 		if (max > min + 1e-3f)
