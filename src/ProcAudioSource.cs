@@ -8,6 +8,10 @@ public class ProcAudioSource : MonoBehaviour {
     public static ProcAudioSource instance = null;
     AudioSource audioSource;
 
+    void Awake(){
+        audioSource = GetComponent<AudioSource>();
+    }
+
 	void OnEnable() {
 		if(instance == null){
             instance = this;
@@ -23,9 +27,6 @@ public class ProcAudioSource : MonoBehaviour {
 	}
 
     public void PlayOneShot(AudioClip clip, Vector3 position, float volume, float pitch){
-        if(audioSource == null){
-            audioSource = GetComponent<AudioSource>();
-        }
         transform.position = position;
         audioSource.pitch = pitch;
         audioSource.PlayOneShot(clip, volume);
