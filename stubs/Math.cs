@@ -52,7 +52,7 @@ namespace UnityEngine
 	{
 		public float x, y, z, w;
 
-		public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+		internal Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 		internal Quaternion(N.Quaternion q) : this(q.X, q.Y, q.Z, q.W) { }
 		internal N.Quaternion n => new N.Quaternion(x, y, z, w);
 
