@@ -38,16 +38,8 @@ public static class Level
 
 	public static void Build()
 	{
-		var ground = new GameObject("ground", typeof(BoxCollider));
-		ground.layer = GroundLayer;
-		ground.GetComponent<BoxCollider>().size = new Vector3(400, 1, 400);
-		ground.GetComponent<BoxCollider>().center = new Vector3(0, -0.5f, 0);
-
-		city = new GameObject("city").AddComponent<CityGenerator>();
-		city.blockPrefab = Block(new Vector3(0.2f, 1, 1), new Vector3(1, 0.2f, 1));
-		city.buildingLayerMask = 1 << BlockLayer;
-		city.buildingGroundLayerMask = 1 << GroundLayer | 1 << BlockLayer;
-		city.generateOnStart = true;
+		Ground(new Vector3(400, 1, 400), 0);
+		city = City();
 
 		bookworms = new GameObject("bookworms").AddComponent<BookWormGenerator>();
 		bookworms.bookwormPrefabs = new[] { Worm() };
@@ -94,6 +86,30 @@ public static class Level
 		box.GetComponent<BoxCollider>().size = new Vector3(4, 2, 4);
 		box.GetComponent<BoxCollider>().isTrigger = true;
 		box.AddComponent<SilenceBoxSucker>().target = box.transform;
+	}
+
+	/// <summary>
+	/// Ground on its layer: a box of that size whose top is at that height.
+	/// </summary>
+	public static void Ground(Vector3 size, float top)
+	{
+		var ground = new GameObject("ground", typeof(BoxCollider));
+		ground.layer = GroundLayer;
+		ground.GetComponent<BoxCollider>().size = size;
+		ground.GetComponent<BoxCollider>().center = new Vector3(0, top - size.y * 0.5f, 0);
+	}
+
+	/// <summary>
+	/// A city of shelf blocks on the ground, generated at its Start.
+	/// </summary>
+	public static CityGenerator City()
+	{
+		var city = new GameObject("city").AddComponent<CityGenerator>();
+		city.blockPrefab = Block(new Vector3(0.2f, 1, 1), new Vector3(1, 0.2f, 1));
+		city.buildingLayerMask = 1 << BlockLayer;
+		city.buildingGroundLayerMask = 1 << GroundLayer | 1 << BlockLayer;
+		city.generateOnStart = true;
+		return city;
 	}
 
 	/// <summary>

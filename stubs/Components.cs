@@ -31,7 +31,7 @@ namespace UnityEngine
 
 	public class Material : Object
 	{
-		[NonSerialized] internal Renderer owner;
+		internal Renderer owner;
 		readonly ShaderProperties properties;
 
 		public Material(Material source) { properties = new ShaderProperties(source?.properties); }

@@ -17,10 +17,7 @@ public class BookwormTests : SceneTest
 
 	static BookWormGenerator Generator(float groundHeight)
 	{
-		var ground = new GameObject("ground", typeof(BoxCollider));
-		ground.layer = Level.GroundLayer;
-		ground.GetComponent<BoxCollider>().size = new Vector3(100, groundHeight, 100);
-		ground.GetComponent<BoxCollider>().center = new Vector3(0, groundHeight * 0.5f, 0);
+		Level.Ground(new Vector3(100, groundHeight, 100), groundHeight);
 		var generator = new GameObject("bookworms").AddComponent<BookWormGenerator>();
 		generator.bookwormPrefabs = new[] { Level.Worm() };
 		generator.extents = 40;

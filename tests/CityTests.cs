@@ -9,15 +9,8 @@ public class CityTests : SceneTest
 {
 	static CityGenerator City(bool shouldStack, float maxExtent)
 	{
-		var ground = new GameObject("ground", typeof(BoxCollider));
-		ground.layer = Level.GroundLayer;
-		ground.GetComponent<BoxCollider>().size = new Vector3(400, 1, 400);
-		ground.GetComponent<BoxCollider>().center = new Vector3(0, -0.5f, 0);
-		var city = new GameObject("city").AddComponent<CityGenerator>();
-		city.blockPrefab = Level.Block(new Vector3(0.2f, 1, 1), new Vector3(1, 0.2f, 1));
-		city.buildingLayerMask = 1 << Level.BlockLayer;
-		city.buildingGroundLayerMask = 1 << Level.GroundLayer | 1 << Level.BlockLayer;
-		city.generateOnStart = true;
+		Level.Ground(new Vector3(400, 1, 400), 0);
+		var city = Level.City();
 		city.shouldStack = shouldStack;
 		city.maxExtent = maxExtent;
 		city.maxStackHeight = 40;

@@ -8,10 +8,7 @@ public class PlayerTests : SceneTest
 {
 	static FlyingController Book(Vector3 position)
 	{
-		var ground = new GameObject("ground", typeof(BoxCollider));
-		ground.layer = Level.GroundLayer;
-		ground.GetComponent<BoxCollider>().size = new Vector3(1000, 1, 1000);
-		ground.GetComponent<BoxCollider>().center = new Vector3(0, -0.5f, 0);
+		Level.Ground(new Vector3(1000, 1, 1000), 0);
 		new GameObject("camera", typeof(Camera)).transform.rotation = Quaternion.Euler(0, 90, 0);
 		var book = new GameObject("book").AddComponent<FlyingController>();
 		book.transform.position = position;
