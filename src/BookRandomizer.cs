@@ -78,14 +78,15 @@ public class BookRandomizer : MonoBehaviour
             noiseOffset = Random.value * 1000;
 
 
+            propertyBlockApplied = false;
             ApplyPropertyBlock();
         }
     }
 
     public void ApplyPropertyBlock()
     {
-        // Applies once per instance, so later color changes on the same object are not pushed
-        // again.
+        // Applies once per instance; only Randomize clears the flag, so that its new colors are
+        // pushed again.
         if (propertyBlockApplied)
         {
             return;

@@ -46,10 +46,15 @@ public class FlightCam : MonoBehaviour
 
     Vector3 mouseDelta2;
 
+    private void Update()
+    {
+        // Each frame's mouse motion is summed until the next fixed step uses it up, so none is
+        // lost or counted twice when frames and fixed steps differ.
+        mouseDelta2 += new Vector3(Input.GetAxisRaw("Mouse X"), Input.GetAxisRaw("Mouse Y"), 0);
+    }
+
     private void FixedUpdate()
     {
-        mouseDelta2 = new Vector3(Input.GetAxisRaw("Mouse X"), Input.GetAxisRaw("Mouse Y"), 0);
-
 #pragma warning disable CS0618 // Type or member is obsolete
         // Dividing by pixel size makes a delta of a full screen width equal one unit, so
         // horizontalAngleMax is degrees per screen width.

@@ -119,7 +119,7 @@ public class FlyingController : MonoBehaviour
 
         var turnRate = grounded ? 5 : 5;
         // Levels pitch when idle; with full input the factor is zero or negative.
-        q = Quaternion.Slerp(q, Quaternion.LookRotation(e), (1 - vert - hori) * Time.deltaTime * turnRate);
+        q = Quaternion.Slerp(q, Quaternion.LookRotation(e), (1 - Mathf.Abs(vert) - Mathf.Abs(hori)) * Time.deltaTime * turnRate);
 
         if (jumpTriggered)
         {

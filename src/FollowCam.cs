@@ -69,8 +69,8 @@ public class FollowCam : MonoBehaviour
         }
 
         Vector3 vel = target.position;
-        // Velocity comes from position change per step, so the first step after a target change
-        // can spike if lastPosition is stale.
+        // Velocity comes from position change per step; SetTarget resets lastPosition so that a
+        // target change does not spike it.
         Vector3 velocity = (vel - lastPosition) / Time.deltaTime;
         float speed = velocity.magnitude;
 
@@ -117,5 +117,9 @@ public class FollowCam : MonoBehaviour
     public void SetTarget(Transform newTarget)
     {
         target = newTarget;        
+        if (target != null)
+        {
+            lastPosition = target.position;
+        }
     }
 }

@@ -16,7 +16,7 @@ public class FollowText : MonoBehaviour {
 		// The text destroys itself after duration seconds whether or not target still exists.
 		Destroy(gameObject, duration);
         cameraTransform = Camera.main.transform;
-        RefreshTransform();
+        if(target != null) RefreshTransform();
 	}
 
     private void RefreshTransform(){

@@ -7,7 +7,7 @@ public class PrefsBoolean : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		// A key that was never set counts as false.
-		if(PlayerPrefs.GetInt(key, 0) == 1){
+		if((PlayerPrefs.GetInt(key, 0) == 1) == runEventIfKeyTrue){
             startEvent.Invoke();
         }
 	}

@@ -204,6 +204,7 @@ public class InterfaceTests : SceneTest
 		{
 			var prefs = new GameObject("prefs").AddComponent<PrefsBoolean>();
 			prefs.key = "tutorial seen";
+			prefs.runEventIfKeyTrue = true;
 			prefs.startEvent.AddListener(() => runs++);
 			Host.PlayFrame();
 			return prefs;

@@ -72,6 +72,14 @@ public class PlayerTests : SceneTest
 		Play(8);
 		Near(cam.zoomInOffset, cam.transform.position, 0.01f);
 
+		// A new target far off is not read as a burst of speed.
+		var other = new GameObject("other").transform;
+		other.position = new Vector3(100, 0, 0);
+		cam.SetTarget(other);
+		Play(1);
+		Near(other.position + cam.zoomInOffset, cam.transform.position, 0.01f);
+		cam.SetTarget(target.transform);
+
 		target.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 20);
 		Play(128);
 		Near(target.transform.position + cam.zoomOutOffset, cam.transform.position, 0.5f);
@@ -100,14 +108,18 @@ public class PlayerTests : SceneTest
 		Assert.False(Cursor.visible);
 		Near(target.transform.position, cam.transform.position, 0.01f);
 
-		// Half a screen width turns the view by half of horizontalAngleMax.
+		// Half a screen width, moved in one frame, turns the view at the next fixed step by half
+		// of horizontalAngleMax.
 		Input.SetAxis("Mouse X", Screen.width * 0.5f);
+		Host.PlayFrame();
+		Input.SetAxis("Mouse X", 0);
 		Host.PlayFrame();
 		Near(Quaternion.Euler(0, 22.5f, 0) * Vector3.forward, cam.targetRotation * Vector3.forward);
 
 		// A pitch of 67.5 degrees has its height capped at 0.8 before it is normalized.
-		Input.SetAxis("Mouse X", 0);
 		Input.SetAxis("Mouse Y", Screen.height * 1.5f);
+		Host.PlayFrame();
+		Input.SetAxis("Mouse Y", 0);
 		Host.PlayFrame();
 		Assert.Equal(0.8f / System.MathF.Sqrt(0.64f + 0.1464f), (cam.targetRotation * Vector3.forward).y, 3);
 
