@@ -68,13 +68,13 @@ public class FollowCam : MonoBehaviour
             return;            
         }
 
-        Vector3 vel = target.position;
+        Vector3 targetPosition = target.position;
         // Velocity comes from position change per step; SetTarget resets lastPosition so that a
         // target change does not spike it.
-        Vector3 velocity = (vel - lastPosition) / Time.deltaTime;
+        Vector3 velocity = (targetPosition - lastPosition) / Time.deltaTime;
         float speed = velocity.magnitude;
 
-        if (Physics.CheckSphere(vel + obstructionCheckOffset, obstructionCheckRadius, checkLayerMask))
+        if (Physics.CheckSphere(targetPosition + obstructionCheckOffset, obstructionCheckRadius, checkLayerMask))
         {
             // While obstructed, half of speedMaxRange is added so the camera leans toward the
             // zoomed-out preset.
@@ -97,7 +97,7 @@ public class FollowCam : MonoBehaviour
         offset = Vector3.Lerp(offset, obstructedOffset, obstructed);
 
         // The velocity term pushes the camera along the target's smoothed motion, scaled per axis.
-        Vector3 pos = vel + (offset + Vector3.Scale(lastVelocity, velocityFactor));
+        Vector3 pos = targetPosition + (offset + Vector3.Scale(lastVelocity, velocityFactor));
 
         // Lerps from the previous step's camera position rather than the transform, so other
         // writers to the transform are overridden.
@@ -110,7 +110,7 @@ public class FollowCam : MonoBehaviour
 
         transform.rotation = rot;
 
-        lastPosition = vel;
+        lastPosition = targetPosition;
         lastCamPos = pos;
     }
 
