@@ -44,23 +44,21 @@ public class FlightCam : MonoBehaviour
         UnlockCursor();
     }
 
-    Vector3 mouseDelta2;
+    Vector3 mouseDelta;
 
     private void Update()
     {
         // Each frame's mouse motion is summed until the next fixed step uses it up, so none is
         // lost or counted twice when frames and fixed steps differ.
-        mouseDelta2 += new Vector3(Input.GetAxisRaw("Mouse X"), Input.GetAxisRaw("Mouse Y"), 0);
+        mouseDelta += new Vector3(Input.GetAxisRaw("Mouse X"), Input.GetAxisRaw("Mouse Y"), 0);
     }
 
     private void FixedUpdate()
     {
-#pragma warning disable CS0618 // Type or member is obsolete
         // Dividing by pixel size makes a delta of a full screen width equal one unit, so
         // horizontalAngleMax is degrees per screen width.
-        mouseDelta2.x = (mouseDelta2.x / cam.pixelWidth) * mouseSensitivity.x;
-        mouseDelta2.y = (mouseDelta2.y / cam.pixelHeight) * mouseSensitivity.y;
-#pragma warning restore CS0618 
+        mouseDelta.x = (mouseDelta.x / cam.pixelWidth) * mouseSensitivity.x;
+        mouseDelta.y = (mouseDelta.y / cam.pixelHeight) * mouseSensitivity.y;
 
         var p = Vector3.Lerp(transform.position, target.position, Time.deltaTime*30);
         // Height is snapped to the target each step while the horizontal position eases in.
@@ -69,19 +67,19 @@ public class FlightCam : MonoBehaviour
 
         var q = targetRotation;
 
-        var euler = q * Vector3.forward;
+        var lookDirection = q * Vector3.forward;
         
-        q = Quaternion.LookRotation(euler);
+        q = Quaternion.LookRotation(lookDirection);
 
-        q *= Quaternion.Euler(-mouseDelta2.y * verticalAngleMax, mouseDelta2.x * horizontalAngleMax, 0);
+        q *= Quaternion.Euler(-mouseDelta.y * verticalAngleMax, mouseDelta.x * horizontalAngleMax, 0);
 
-        euler = q * Vector3.forward;
+        lookDirection = q * Vector3.forward;
         // Capping the direction's y at 0.8 before normalizing keeps the view off straight up or
         // down, where LookRotation would flip.
-        euler.y = Mathf.Clamp(euler.y, -0.8f, 0.8f);
-        euler.Normalize();        
+        lookDirection.y = Mathf.Clamp(lookDirection.y, -0.8f, 0.8f);
+        lookDirection.Normalize();        
 
-        q = Quaternion.LookRotation(euler);
+        q = Quaternion.LookRotation(lookDirection);
 
         targetRotation = q;
 
@@ -89,6 +87,6 @@ public class FlightCam : MonoBehaviour
         // mouse input builds up on the goal, not the lagging view.
         transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, Time.deltaTime * 5);        
 
-        mouseDelta2 = Vector3.zero;        
+        mouseDelta = Vector3.zero;        
     }
 }
