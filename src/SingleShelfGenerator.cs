@@ -46,20 +46,20 @@ public class SingleShelfGenerator : MonoBehaviour {
         // The shelf is centred on X: the pieces are laid out from -shelfLength/2.
         Vector3 startPos = new Vector3(-shelfLength * 0.5f, 0, 0);
 
-        var meshBounds = verticalShelfPrefab.GetComponent<MeshFilter>().sharedMesh.bounds;
-        var meshBounds2 = horizontalShelfPrefab.GetComponent<MeshFilter>().sharedMesh.bounds;
+        var verticalMeshBounds = verticalShelfPrefab.GetComponent<MeshFilter>().sharedMesh.bounds;
+        var horizontalMeshBounds = horizontalShelfPrefab.GetComponent<MeshFilter>().sharedMesh.bounds;
         float height = floorHeight * floors;
 
-        var v1 = Instantiate(verticalShelfPrefab, transform);
+        var leftPanel = Instantiate(verticalShelfPrefab, transform);
         // Each side panel is moved in by half its mesh width, so its outer face lines up with the
         // shelf edge.
-        v1.localPosition = new Vector3(meshBounds.extents.x, 0, 0) + startPos;
-        v1.localScale = new Vector3(1, height / meshBounds.size.y, shelfDepth / meshBounds.size.z);
+        leftPanel.localPosition = new Vector3(verticalMeshBounds.extents.x, 0, 0) + startPos;
+        leftPanel.localScale = new Vector3(1, height / verticalMeshBounds.size.y, shelfDepth / verticalMeshBounds.size.z);
 
 
-        var v2 = Instantiate(verticalShelfPrefab, transform);
-        v2.localPosition = new Vector3(shelfLength - meshBounds.extents.x, 0, 0) + startPos;
-        v2.localScale = new Vector3(1, height / meshBounds.size.y, shelfDepth / meshBounds.size.z);
+        var rightPanel = Instantiate(verticalShelfPrefab, transform);
+        rightPanel.localPosition = new Vector3(shelfLength - verticalMeshBounds.extents.x, 0, 0) + startPos;
+        rightPanel.localScale = new Vector3(1, height / verticalMeshBounds.size.y, shelfDepth / verticalMeshBounds.size.z);
         
         // The loop runs to i <= floors: n floors need n + 1 boards, and the last one is the roof.
         for (int i = 0; i <= floors; i++)
@@ -68,31 +68,31 @@ public class SingleShelfGenerator : MonoBehaviour {
             h.localPosition = new Vector3(shelfLength * 0.5f, i * floorHeight, 0) + startPos;
             // Boards fill the gap between the two side panels, which is shelfLength minus two
             // panel widths.
-            h.localScale = new Vector3((shelfLength - meshBounds.size.x * 2) / meshBounds2.size.x, 1,  shelfDepth / meshBounds2.size.z);
+            h.localScale = new Vector3((shelfLength - verticalMeshBounds.size.x * 2) / horizontalMeshBounds.size.x, 1,  shelfDepth / horizontalMeshBounds.size.z);
 
             if(i == floors){
                 // The roof board is lowered by its own thickness so it sits inside the total
                 // height.
-                h.localPosition += new Vector3(0, -meshBounds2.size.y,0);
+                h.localPosition += new Vector3(0, -horizontalMeshBounds.size.y,0);
             }
             else{
                 var bookShelf = Instantiate(bookShelfPrefab, transform);
                 bookShelf.transform.localRotation = h.localRotation;
                 // With includeBetweenShelf, each row is half the depth, and a mirrored copy fills
                 // the back half facing the other way.
-                bookShelf.shelfSize = new Vector3(shelfLength - meshBounds.size.x * 2, floorHeight,  shelfDepth * (includeBetweenShelf ? 0.5f : 1f));
+                bookShelf.shelfSize = new Vector3(shelfLength - verticalMeshBounds.size.x * 2, floorHeight,  shelfDepth * (includeBetweenShelf ? 0.5f : 1f));
                 bookShelf.GenerateBooks();
-                bookShelf.transform.localPosition = h.localPosition + new Vector3(-shelfLength * 0.5f + meshBounds.size.x, meshBounds2.size.y, -meshBounds2.size.z);
-                var l = bookShelf;
+                bookShelf.transform.localPosition = h.localPosition + new Vector3(-shelfLength * 0.5f + verticalMeshBounds.size.x, horizontalMeshBounds.size.y, -horizontalMeshBounds.size.z);
+                var frontBookShelf = bookShelf;
                 if(includeBetweenShelf){
                     bookShelf = Instantiate(bookShelf, transform);
                     bookShelf.transform.localRotation *= Quaternion.Euler(0,180f,0);
-                    bookShelf.transform.localPosition = h.localPosition + new Vector3(shelfLength * 0.5f - meshBounds.size.x, meshBounds2.size.y, meshBounds2.size.z);
+                    bookShelf.transform.localPosition = h.localPosition + new Vector3(shelfLength * 0.5f - verticalMeshBounds.size.x, horizontalMeshBounds.size.y, horizontalMeshBounds.size.z);
                     // The rows are parented to their board, so the random tilt below carries the
                     // books along with it.
                     bookShelf.transform.SetParent(h);
                 }                
-                l.transform.SetParent(h);
+                frontBookShelf.transform.SetParent(h);
             }
             
             // Only inner boards are tilted. A tilted floor or roof would break the box that
@@ -101,17 +101,17 @@ public class SingleShelfGenerator : MonoBehaviour {
                 // Longer shelves tilt less: the factor is 1 at length 5 or below and 0.5 at length
                 // 20 or above.
                 float rotMagnitudeMultiplier = Mathf.Lerp(1, 0.5f, Mathf.InverseLerp(5f, 20f, shelfLength));
-                h.localRotation = Quaternion.Euler(Random.Range(-5f, 5f) * (rotMagnitudeMultiplier), Random.Range(-5f, 5f) * (rotMagnitudeMultiplier), Random.Range(-2f, 2f) * (rotMagnitudeMultiplier));
+                h.localRotation = Quaternion.Euler(Random.Range(-5f, 5f) * rotMagnitudeMultiplier, Random.Range(-5f, 5f) * rotMagnitudeMultiplier, Random.Range(-2f, 2f) * rotMagnitudeMultiplier);
             }
             
             
             
         }
-        var v3 = Instantiate(verticalShelfPrefab, transform);
-        v3.localPosition = new Vector3(shelfLength * 0.5f,  meshBounds2.size.y, 0) + startPos;
-        v3.localScale = new Vector3(1, (height - meshBounds2.size.y * 2) / meshBounds.size.y, (shelfLength - meshBounds.size.x * 2) / meshBounds.size.z);
+        var backPanel = Instantiate(verticalShelfPrefab, transform);
+        backPanel.localPosition = new Vector3(shelfLength * 0.5f,  horizontalMeshBounds.size.y, 0) + startPos;
+        backPanel.localScale = new Vector3(1, (height - horizontalMeshBounds.size.y * 2) / verticalMeshBounds.size.y, (shelfLength - verticalMeshBounds.size.x * 2) / verticalMeshBounds.size.z);
 
-        v3.rotation *= Quaternion.Euler(0,90,0);
+        backPanel.rotation *= Quaternion.Euler(0,90,0);
 
         // The collider matches the full body, with its base at the local origin, which is where
         // CityGenerator places blocks.
