@@ -63,9 +63,7 @@ public class BookRandomizer : MonoBehaviour
             var meshBounds = myMeshFilter.sharedMesh.bounds;
             // Scale is the target size divided by the mesh's size, so a mesh 2 units wide and a
             // target of 0.5 gives x scale 0.25.
-            var meshSize = new Vector3(randSize.x / meshBounds.size.x, randSize.y / meshBounds.size.y, randSize.z / meshBounds.size.z);
-
-            transform.localScale = meshSize;
+            transform.localScale = new Vector3(randSize.x / meshBounds.size.x, randSize.y / meshBounds.size.y, randSize.z / meshBounds.size.z);
         }
 
         if (randomizeShader)

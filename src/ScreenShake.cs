@@ -20,9 +20,7 @@ public class ScreenShake : MonoBehaviour
     {
         if (shake >= shakeThreshold)
         {
-            Vector3 shakedPos = Random.insideUnitSphere * shake;
-
-            transform.localPosition = shakedPos;            
+            transform.localPosition = Random.insideUnitSphere * shake;
 
             // Decays toward zero; once under shakeThreshold the offset is reset exactly.
             shake = Mathf.Lerp(shake, 0, shakeDecayLerpRate*Time.deltaTime);
