@@ -20,13 +20,13 @@ public class BookwormRandomizer : MonoBehaviour
     [ContextMenu("Randomize")]
     public void Randomize()
     {
-        var infoMaterial = skinnedMeshRenderer.material;
+        var material = skinnedMeshRenderer.material;
         // Base color has low saturation and full value, giving pale tints; emission is strongly
         // saturated.
-        infoMaterial.SetColor("_Color", Random.ColorHSV(h0: 0, h1: 1, s0: 0, s1: 0.25f, v0: 1, v1: 1));
-        infoMaterial.SetColor("_EmissionColor", Random.ColorHSV(h0: 0, h1: 1, s0: 0.5f, s1: 1, v0: 1, v1: 1));
-        infoMaterial.SetColor("_Tint1r", Random.ColorHSV(h0: 0, h1: 1, s0: 0.2f, s1: 1, v0: 0.5f, v1: 1));
-        infoMaterial.SetColor("_Tint1g", Random.ColorHSV(h0: 0, h1: 1, s0: 0.2f, s1: 1, v0: 0.5f, v1: 1));
-        infoMaterial.SetColor("_Tint2r", Random.ColorHSV(h0: 0, h1: 1, s0: 0, s1: 1, v0: 0.25f, v1: 1));
+        material.SetColor("_Color", Random.ColorHSV(h0: 0, h1: 1, s0: 0, s1: 0.25f, v0: 1, v1: 1));
+        material.SetColor("_EmissionColor", Random.ColorHSV(h0: 0, h1: 1, s0: 0.5f, s1: 1, v0: 1, v1: 1));
+        material.SetColor("_Tint1r", Random.ColorHSV(h0: 0, h1: 1, s0: 0.2f, s1: 1, v0: 0.5f, v1: 1));
+        material.SetColor("_Tint1g", Random.ColorHSV(h0: 0, h1: 1, s0: 0.2f, s1: 1, v0: 0.5f, v1: 1));
+        material.SetColor("_Tint2r", Random.ColorHSV(h0: 0, h1: 1, s0: 0, s1: 1, v0: 0.25f, v1: 1));
     }
 }
