@@ -54,7 +54,7 @@ public class CityGenerator : MonoBehaviour {
     [ContextMenu("Generate")]
     void Generate(){
         if(resetOnGenerate) Reset();
-        var t = Time.realtimeSinceStartup;
+        var startTime = Time.realtimeSinceStartup;
         for (int i = 0; i < maxBuildings; i++)
         {
             int tries = 0;
@@ -85,8 +85,6 @@ public class CityGenerator : MonoBehaviour {
                     if (Physics.BoxCast(center + Vector3.up * 1000f, Vector3.Scale(size + Vector3.one * margin,  transform.localScale), Vector3.down, out hitInfo, rot, 1000f, 
                             buildingGroundLayerMask)){
 
-                            var buildDist = hitInfo.distance;
-                            
                             // A hit at or above maxStackHeight uses up the try without placing
                             // anything.
                             if(hitInfo.point.y >= maxStackHeight){
@@ -167,8 +165,7 @@ public class CityGenerator : MonoBehaviour {
             
             
         }
-        var t2 = Time.realtimeSinceStartup;
-        var elapsed = t2 - t;
+        var elapsed = Time.realtimeSinceStartup - startTime;
         Debug.Log("elapsed: " + elapsed);
     }
 }
