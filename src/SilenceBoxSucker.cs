@@ -33,8 +33,8 @@ public class SilenceBoxSucker : MonoBehaviour {
                 bookworm.talon.LetGo();
             var targetPos = target.position;
             var wormPosition = c.transform.position;
-            var toWorm = targetPos - wormPosition;
-            var dir = toWorm.normalized;
+            var toTarget = targetPos - wormPosition;
+            var dir = toTarget.normalized;
             var body = c.attachedRigidbody;
             body.isKinematic = false;
             body.constraints = RigidbodyConstraints.None;
@@ -56,8 +56,8 @@ public class SilenceBoxSucker : MonoBehaviour {
         int layer = c.gameObject.layer;
         if(layer == 15 || layer == 10){
             Debug.Log("TriggerExit");
-            var talonGrasper = c.GetComponent<Bookworm>();
-            if(talonGrasper == null) return;
+            var bookworm = c.GetComponent<Bookworm>();
+            if(bookworm == null) return;
         }
     }
 }
