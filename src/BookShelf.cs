@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using UnityEngine;
-using UnityEngine.Rendering;
 
 [SuppressMessage("ReSharper", "CoVariantArrayConversion")]
 [SuppressMessage("ReSharper", "UseIndexFromEndExpression")]

@@ -21,7 +21,7 @@ public class CopySliderValue : MonoBehaviour {
             
             // Non-whole values are floored to one decimal place, so 3.79 shows as 3.7, give or
             // take float display rounding.
-            text.text = prefix + ((slider.wholeNumbers ? Mathf.FloorToInt(slider.value) : Mathf.Floor(slider.value * 10f) * 0.1f)).ToString() + suffix;
+            text.text = prefix + (slider.wholeNumbers ? Mathf.FloorToInt(slider.value) : Mathf.Floor(slider.value * 10f) * 0.1f).ToString() + suffix;
             lastValue = slider.value;
         }
 	}

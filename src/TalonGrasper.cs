@@ -69,7 +69,6 @@ public class TalonGrasper : MonoBehaviour {
     }
     private void OnTrigger(Collider otherCollider){
         var go = otherCollider.gameObject;
-        int layer = go.layer;
         // Only layer 10 can be grabbed. Setting layer 15 right away marks the object as held, so a
         // Stay call does not take it twice.
         if(go.layer == 10){
