@@ -90,17 +90,15 @@ public class FlyingController : MonoBehaviour
         var e = rb.rotation * Vector3.forward;
         e.Normalize();
 
-        var q = rb.rotation;
+        var q = Quaternion.LookRotation(e);
 
-        q = Quaternion.LookRotation(e);
-
-        var bookVert = camTran.forward;
+        var heading = camTran.forward;
         if (grounded)
         {
-            bookVert.y = 0;
+            heading.y = 0;
         }
-        bookVert.Normalize();
-        var bookRot = Quaternion.LookRotation(bookVert);
+        heading.Normalize();
+        var bookRot = Quaternion.LookRotation(heading);
 
         // The book only turns toward the camera heading while there is movement input.
         q = Quaternion.Slerp(rb.rotation, bookRot, Time.deltaTime * 3 * Mathf.Max(Mathf.Abs(vert), Mathf.Abs(hori)));
